@@ -46,7 +46,7 @@ namespace GUI
 		private int g_bg_info = 0;
 		private int g_status = 0;
 
-		string config = @"c:\program files\zenvotia\vpn\config\";
+		internal static string config = os_path(@"c:\program files\zenvotia\vpn\config\");
 
 		// md5 function
 		public static string md5(string input)
@@ -60,6 +60,12 @@ namespace GUI
 				s.Append(b.ToString("x2").ToLower());
 			}
 			return s.ToString();
+		}
+
+		// windows path as this system writes it
+		public static string os_path(string path)
+		{
+			return path.Replace('\\', Path.DirectorySeparatorChar);
 		}
 
 		// form close event
@@ -105,7 +111,7 @@ namespace GUI
 
 			foreach (string filePath in filePaths)
 			{
-				fn = filePath.ToString().Split('\\');
+				fn = filePath.ToString().Split(Path.DirectorySeparatorChar);
 				i = fn.Length;
 				f = fn[(i - 1)];
 				f = f.ToString().Split('.')[0];
@@ -124,7 +130,7 @@ namespace GUI
 			{
 				string selected = cbox_list.SelectedItem.ToString();
 
-				string file_name = config + "\\" + selected.ToString() + ".conf";
+				string file_name = os_path(config + "\\" + selected.ToString() + ".conf");
 
 				string[] str;
 				string line = "";
@@ -212,7 +218,7 @@ namespace GUI
 				// read config for selected connection
 				g_item = cbox_list.SelectedItem.ToString();
 				string selected = g_item;
-				string file_name = @"C:\program files\zenvotia\vpn\config\" + selected + ".conf";
+				string file_name = os_path(@"C:\program files\zenvotia\vpn\config\" + selected + ".conf");
 
 				if (File.Exists(file_name) == false)
 				{
@@ -307,7 +313,7 @@ namespace GUI
 						}
 
 						// save config
-						string fn = @"c:\program files\zenvotia\vpn\etc\zenvotia.conf";
+						string fn = os_path(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf");
 						StreamWriter wfs = new StreamWriter(fn);
 						wfs.Write(response);
 						wfs.Close();
@@ -340,7 +346,7 @@ namespace GUI
 
 							response = wc.UploadString(uri, "POST", req);
 
-							fn = @"c:\program files\zenvotia\vpn\etc\ca.crt";
+							fn = os_path(@"c:\program files\zenvotia\vpn\etc\ca.crt");
 							wfs = new StreamWriter(fn);
 							wfs.Write(response);
 							wfs.Close();
@@ -454,10 +460,10 @@ namespace GUI
 		// qstp connection
 		private void init_conn_qstp_start()
 		{
-			string fp = @"c:\program files\zenvotia\vpn\etc\zenvotia.conf";
+			string fp = os_path(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf");
 			Process proc = new Process();
 			proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			proc.StartInfo.FileName = @"c:\program files\zenvotia\vpn\sbin\qstp.exe";
+			proc.StartInfo.FileName = os_path(@"c:\program files\zenvotia\vpn\sbin\qstp.exe");
 			proc.StartInfo.Arguments = "\"" + fp + "\"";
 			proc.StartInfo.RedirectStandardOutput = false;
 			proc.StartInfo.UseShellExecute = false;
@@ -470,7 +476,7 @@ namespace GUI
 
 		private void init_conn_qstp_stop()
 		{
-			File.Delete(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf");
+			File.Delete(os_path(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf"));
 
 			g_status = 0;
 			Process proc = new Process();
@@ -487,7 +493,7 @@ namespace GUI
 		{
 			string username = txt_username.Text.ToString();
 			string password = txt_password.Text.ToString();
-			string fp = @"c:\program files\zenvotia\vpn\etc\zenvotia.conf";
+			string fp = os_path(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf");
 
 			Process proc = new Process();
 			proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -515,7 +521,7 @@ namespace GUI
 
 		private void init_conn_pptp_stop()
 		{
-			File.Delete(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf");
+			File.Delete(os_path(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf"));
 
 
 			// close connection
@@ -533,11 +539,11 @@ namespace GUI
 		// ssl connection
 		private void init_conn_ssl_start()
 		{
-			string fa = @"C:\program files\zenvotia\vpn\etc\auth";
-			string fca = @"C:\program files\zenvotia\vpn\etc\ca.crt";
-			string fc = @"C:\program files\zenvotia\vpn\etc\zenvotia.conf";
+			string fa = os_path(@"C:\program files\zenvotia\vpn\etc\auth");
+			string fca = os_path(@"C:\program files\zenvotia\vpn\etc\ca.crt");
+			string fc = os_path(@"C:\program files\zenvotia\vpn\etc\zenvotia.conf");
 
-			string bin_file = @"c:\program files\zenvotia\vpn\sbin\ssl.exe";
+			string bin_file = os_path(@"c:\program files\zenvotia\vpn\sbin\ssl.exe");
 			string avail = "";
 			avail += "--config \"" + fc + "\" ";
 			avail += "--ca \"" + fca + "\" ";
@@ -585,9 +591,9 @@ namespace GUI
 
 		private void init_conn_ssl_stop()
 		{
-			File.Delete(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf");
-			File.Delete(@"c:\program files\zenvotia\vpn\etc\ca.crt");
-			File.Delete(@"c:\program files\zenvotia\vpn\etc\auth");
+			File.Delete(os_path(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf"));
+			File.Delete(os_path(@"c:\program files\zenvotia\vpn\etc\ca.crt"));
+			File.Delete(os_path(@"c:\program files\zenvotia\vpn\etc\auth"));
 
 			g_status = 0;
 			Process proc = new Process();
@@ -643,7 +649,7 @@ namespace GUI
 		{
 			pnl_menu.Visible = false;
 			string selected = cbox_list.SelectedItem.ToString();
-			string file_name = config + "\\" + selected.ToString() + ".conf";
+			string file_name = os_path(config + "\\" + selected.ToString() + ".conf");
 
 			if (System.IO.File.Exists(file_name) == true)
 				System.IO.File.Delete(file_name);
