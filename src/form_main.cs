@@ -72,12 +72,16 @@ namespace GUI
 		private void form_closed(object sender, FormClosedEventArgs e)
 		{
 			init_conn_stop();
+			notify.Dispose();
 			Application.Exit();
 		}
 
 		// form closing event
 		private void form_closed(object sender, FormClosingEventArgs e)
 		{
+			if (e.CloseReason == CloseReason.ApplicationExitCall)
+				return;
+
 			init_conn_stop();
 			Application.Exit();
 		}
@@ -90,6 +94,8 @@ namespace GUI
 
 		private void Form1_SizeChanged(Object sender, EventArgs e)
 		{
+			if (WindowState == FormWindowState.Minimized)
+				ShowInTaskbar = false;
 		}
 
 		private void notify_MouseDoubleClick(object sender, MouseEventArgs e)
