@@ -81,11 +81,16 @@ namespace GUI.Tests
 			return text;
 		}
 
-		protected static void connect(form_main main, string connection, string username, string password)
+		protected static void fill(form_main main, string connection, string username, string password)
 		{
 			field<ComboBox>(main, "cbox_list").SelectedItem = connection;
 			field<TextBox>(main, "txt_username").Text = username;
 			field<TextBox>(main, "txt_password").Text = password;
+		}
+
+		protected static void connect(form_main main, string connection, string username, string password)
+		{
+			fill(main, connection, username, password);
 			Assert.Null(message_of(() => click(main, "btn_connect")));
 		}
 

@@ -39,9 +39,7 @@ namespace GUI.Tests
 		{
 			save_connection("Lab", "0", "127.0.0.1");
 			form_main main = open_main();
-			field<ComboBox>(main, "cbox_list").SelectedItem = connection;
-			field<TextBox>(main, "txt_username").Text = username;
-			field<TextBox>(main, "txt_password").Text = password;
+			fill(main, connection, username, password);
 
 			Assert.Equal(message, message_of(() => click(main, "btn_connect")));
 		}
@@ -56,9 +54,7 @@ namespace GUI.Tests
 		{
 			save_connection("Lab", type, remote);
 			form_main main = open_main();
-			field<ComboBox>(main, "cbox_list").SelectedItem = "Lab";
-			field<TextBox>(main, "txt_username").Text = username;
-			field<TextBox>(main, "txt_password").Text = password;
+			fill(main, "Lab", username, password);
 
 			Assert.Equal(message, message_of(() => click(main, "btn_connect")));
 
