@@ -819,6 +819,7 @@ namespace GUI
 			this.btn_disconnect.TabIndex = 9;
 			this.btn_disconnect.Text = "Disconnect";
 			this.btn_disconnect.UseVisualStyleBackColor = true;
+			this.btn_disconnect.Visible = false;
 			this.btn_disconnect.Click += new EventHandler(this.btn_disconnect_Click);
 			// 
 			// pic_menu

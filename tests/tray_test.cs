@@ -16,6 +16,7 @@ namespace GUI.Tests
 			field<ToolStripMenuItem>(main, "showToolStripMenuItem").PerformClick();
 			Assert.Equal(FormWindowState.Normal, main.WindowState);
 			Assert.True(main.ShowInTaskbar);
+			Assert.False(field<Button>(main, "btn_disconnect").Visible);
 		}
 
 		[Fact]
