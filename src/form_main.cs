@@ -284,9 +284,9 @@ namespace GUI
 						string req = "username=" + Uri.EscapeDataString(username) + "&password=" + password;
 						string response = "";
 
-						// Bypass ssl handshake error
+						// Accept only a firewall certificate that validates
 						System.Net.ServicePointManager.Expect100Continue = false;
-						System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => { return (true); };
+						System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => { return (sslPolicyErrors == System.Net.Security.SslPolicyErrors.None); };
 
 						WebClient wc = new WebClient();
 						wc.Headers.Add("ZENVOTIA_API", "true");

@@ -1,7 +1,8 @@
 #!/usr/bin/env python3
 # Stand-in for the firewall's HTTPS API that the VPN client asks for its config:
 # POST /api/vpn/<qstp|ssl|pptp> and /api/vpn/ssl_ca on 127.0.0.1:8880, with a self-signed
-# certificate made at start. Accounts come from stubs/accounts.
+# certificate for 127.0.0.1 made at start (stubs/run has Mono trust it).
+# Accounts come from stubs/accounts.
 # Usage: firewall.py <work folder> <API header> <phonebook entry>
 import hashlib, os, ssl, subprocess, sys, urllib.parse
 from http.server import HTTPServer, BaseHTTPRequestHandler
@@ -9,7 +10,7 @@ from http.server import HTTPServer, BaseHTTPRequestHandler
 work, header, entry = sys.argv[1:4]
 cert, key = os.path.join(work, 'firewall.crt'), os.path.join(work, 'firewall.key')
 subprocess.run(['openssl', 'req', '-x509', '-newkey', 'rsa:2048', '-nodes', '-days', '1',
-                '-subj', '/CN=127.0.0.1', '-keyout', key, '-out', cert], check=True, capture_output=True)
+                '-subj', '/CN=127.0.0.1', '-addext', 'subjectAltName=IP:127.0.0.1', '-keyout', key, '-out', cert], check=True, capture_output=True)
 
 CONFIGS = {
     'qstp': 'server {gw}\nuser {user}\n',

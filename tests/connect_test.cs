@@ -50,6 +50,7 @@ namespace GUI.Tests
 		[InlineData("carol", "carol123", "0", "Account blocked !")]
 		[InlineData("dave", "dave123", "1", "Invalid auth type !")]
 		[InlineData("alice", "alice123", "0", "An error has occured while getting config !", "127.0.0.2")]
+		[InlineData("alice", "alice123", "0", "An error has occured while getting config !", "localhost")]
 		public void refused_or_unreachable_firewall_leaves_the_window_as_it_was(string username, string password, string type, string message, string remote = "127.0.0.1")
 		{
 			save_connection("Lab", type, remote);
