@@ -592,6 +592,9 @@ namespace GUI
 				Application.DoEvents();
 			}
 
+			// keep taking the tunnel's log, or it blocks once the pipe is full
+			reader.BaseStream.CopyToAsync(Stream.Null);
+
 			Application.DoEvents();
 		}
 
