@@ -350,7 +350,15 @@ namespace GUI
 							uri = "https://" + ip + ":8880/api/vpn/" + type.ToString() + "_ca";
 							req = "username=" + Uri.EscapeDataString(username) + "&password=" + password;
 
-							response = wc.UploadString(uri, "POST", req);
+							try
+							{
+								response = wc.UploadString(uri, "POST", req);
+							}
+							catch (WebException)
+							{
+								MessageBox.Show("An error has occured while getting config !", "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+								return;
+							}
 
 							fn = os_path(@"c:\program files\zenvotia\vpn\etc\ca.crt");
 							wfs = new StreamWriter(fn);
