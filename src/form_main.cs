@@ -365,6 +365,7 @@ namespace GUI
 							wfs.Write(response);
 							wfs.Close();
 						}
+						wc.Dispose();
 
 						// start connection
 						btn_connect.Enabled = false;
@@ -459,6 +460,7 @@ namespace GUI
 			PingReply pr = null;
 
 			pr = png.Send(g_gw.ToString());
+			png.Dispose();
 			if (pr.Status == IPStatus.Success)
 			{
 				g_status = 1;
