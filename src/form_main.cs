@@ -120,7 +120,7 @@ namespace GUI
 				fn = filePath.ToString().Split(Path.DirectorySeparatorChar);
 				i = fn.Length;
 				f = fn[(i - 1)];
-				f = f.ToString().Split('.')[0];
+				f = Path.GetFileNameWithoutExtension(f);
 
 				cbox_list.Items.Add(f);
 			}
@@ -244,13 +244,13 @@ namespace GUI
 					StreamReader sr = new StreamReader(file_name);
 					while ((line = sr.ReadLine()) != null)
 					{
-						if (line.ToString().Contains("type") == true)
+						if (line.ToString().StartsWith("type=") == true)
 						{
 							str = line.ToString().Split('=');
 							type = str[1].ToString();
 						}
 
-						if (line.ToString().Contains("remote") == true)
+						if (line.ToString().StartsWith("remote=") == true)
 						{
 							str = line.ToString().Split('=');
 							ip = str[1].ToString();

@@ -9,12 +9,12 @@ namespace GUI.Tests
 		[Fact]
 		public void main_window_lists_the_saved_connections()
 		{
-			save_connection("Office", "0", "127.0.0.1");
+			save_connection("fw.office", "0", "127.0.0.1");
 			save_connection("Home", "1", "127.0.0.1");
 
 			form_main main = open_main();
 
-			Assert.Equal(new[] { "Home", "Office" }, field<ComboBox>(main, "cbox_list").Items.Cast<string>().OrderBy(n => n));
+			Assert.Equal(new[] { "fw.office", "Home" }, field<ComboBox>(main, "cbox_list").Items.Cast<string>().OrderBy(n => n));
 		}
 	}
 }
