@@ -12,7 +12,7 @@ namespace GUI.Tests
 		[InlineData("2", "rasdial")]
 		public void connect_then_disconnect(string type, string stand_in)
 		{
-			save_connection("Lab", type, "127.0.0.1");
+			save_connection("Lab", type, "127.0.0.1", "remote_alice");
 			form_main main = open_main();
 
 			connect(main, "Lab", "alice", "alice123");
