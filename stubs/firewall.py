@@ -10,7 +10,8 @@ from http.server import HTTPServer, BaseHTTPRequestHandler
 work, header, entry = sys.argv[1:4]
 cert, key = os.path.join(work, 'firewall.crt'), os.path.join(work, 'firewall.key')
 subprocess.run(['openssl', 'req', '-x509', '-newkey', 'rsa:2048', '-nodes', '-days', '1',
-                '-subj', '/CN=127.0.0.1', '-addext', 'subjectAltName=IP:127.0.0.1', '-keyout', key, '-out', cert], check=True, capture_output=True)
+                '-subj', '/CN=127.0.0.1', '-addext', 'subjectAltName=IP:127.0.0.1',
+                '-keyout', key, '-out', cert], check=True, capture_output=True)
 
 CONFIGS = {
     'qstp': 'server {gw}\nuser {user}\n',
