@@ -77,7 +77,7 @@ namespace GUI
 		}
 
 		// form closing event
-		private void form_closed(object sender, FormClosingEventArgs e)
+		private void form_closing(object sender, FormClosingEventArgs e)
 		{
 			if (e.CloseReason == CloseReason.ApplicationExitCall)
 				return;
@@ -92,7 +92,7 @@ namespace GUI
 			db_reload();
 		}
 
-		private void Form1_SizeChanged(Object sender, EventArgs e)
+		private void form_main_SizeChanged(Object sender, EventArgs e)
 		{
 			if (WindowState == FormWindowState.Minimized)
 				ShowInTaskbar = false;
@@ -1014,9 +1014,9 @@ namespace GUI
 			this.Name = "form_main";
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "Zenvotia VPN Client";
-			this.FormClosing += new FormClosingEventHandler(this.form_closed);
+			this.FormClosing += new FormClosingEventHandler(this.form_closing);
 			this.FormClosed += new FormClosedEventHandler(this.form_closed);
-			this.SizeChanged += new EventHandler(this.Form1_SizeChanged);
+			this.SizeChanged += new EventHandler(this.form_main_SizeChanged);
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.pic_menu)).EndInit();
 			this.pnl_menu.ResumeLayout(false);
