@@ -650,7 +650,6 @@ namespace GUI
 		private void lbl_conn_edit_Click(object sender, EventArgs e)
 		{
 			pnl_menu.Visible = false;
-			var fn = new Func();
 			string selected = cbox_list.SelectedItem.ToString();
 
 			form_conn frm = new form_conn();
