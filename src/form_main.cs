@@ -117,7 +117,7 @@ namespace GUI
 
 			foreach (string filePath in filePaths)
 			{
-				fn = filePath.ToString().Split(Path.DirectorySeparatorChar);
+				fn = filePath.Split(Path.DirectorySeparatorChar);
 				i = fn.Length;
 				f = fn[(i - 1)];
 				f = Path.GetFileNameWithoutExtension(f);
@@ -136,7 +136,7 @@ namespace GUI
 			{
 				string selected = cbox_list.SelectedItem.ToString();
 
-				string file_name = os_path(config + "\\" + selected.ToString() + ".conf");
+				string file_name = os_path(config + "\\" + selected + ".conf");
 
 				string[] str;
 				string line = "";
@@ -146,15 +146,15 @@ namespace GUI
 				StreamReader fr = File.OpenText(file_name);
 				while ((line = fr.ReadLine()) != null)
 				{
-					if (line.ToString().Contains("username") == true)
+					if (line.Contains("username") == true)
 					{
-						str = line.ToString().Split('=');
-						username = str[1].ToString();
+						str = line.Split('=');
+						username = str[1];
 					}
 
-					if (line.ToString().Contains("prompt") == true)
+					if (line.Contains("prompt") == true)
 					{
-						str = line.ToString().Split('=');
+						str = line.Split('=');
 						prompt = Int32.Parse(str[1]);
 					}
 
@@ -237,23 +237,23 @@ namespace GUI
 					string ip = "null";
 					string type = "null";
 
-					string username = txt_username.Text.ToString();
-					string password = md5(txt_password.Text.ToString());
+					string username = txt_username.Text;
+					string password = md5(txt_password.Text);
 
 					// read ip and type
 					StreamReader sr = new StreamReader(file_name);
 					while ((line = sr.ReadLine()) != null)
 					{
-						if (line.ToString().StartsWith("type=") == true)
+						if (line.StartsWith("type=") == true)
 						{
-							str = line.ToString().Split('=');
-							type = str[1].ToString();
+							str = line.Split('=');
+							type = str[1];
 						}
 
-						if (line.ToString().StartsWith("remote=") == true)
+						if (line.StartsWith("remote=") == true)
 						{
-							str = line.ToString().Split('=');
-							ip = str[1].ToString();
+							str = line.Split('=');
+							ip = str[1];
 						}
 
 					}
@@ -280,7 +280,7 @@ namespace GUI
 						}
 
 						// get config
-						string uri = "https://" + ip + ":8880/api/vpn/" + type.ToString();
+						string uri = "https://" + ip + ":8880/api/vpn/" + type;
 						string req = "username=" + Uri.EscapeDataString(username) + "&password=" + password;
 						string response = "";
 
@@ -329,16 +329,16 @@ namespace GUI
 
 						while ((line = rfs.ReadLine()) != null)
 						{
-							if (line.ToString().Contains("# gateway") == true)
+							if (line.Contains("# gateway") == true)
 							{
-								line = line.ToString().Split('=')[1];
-								line = line.ToString().Trim();
+								line = line.Split('=')[1];
+								line = line.Trim();
 								g_gw = line;
 							}
-							else if (line.ToString().Contains("# ipaddr") == true)
+							else if (line.Contains("# ipaddr") == true)
 							{
-								line = line.ToString().Split('=')[1];
-								line = line.ToString().Trim();
+								line = line.Split('=')[1];
+								line = line.Trim();
 								g_ip = line;
 							}
 						}
@@ -347,7 +347,7 @@ namespace GUI
 						// if type ssl request ca
 						if (type == "ssl")
 						{
-							uri = "https://" + ip + ":8880/api/vpn/" + type.ToString() + "_ca";
+							uri = "https://" + ip + ":8880/api/vpn/" + type + "_ca";
 							req = "username=" + Uri.EscapeDataString(username) + "&password=" + password;
 
 							try
@@ -403,7 +403,7 @@ namespace GUI
 							Icon _i = notify.Icon;
 							notify.Icon = System.Drawing.SystemIcons.Information;
 							notify.BalloonTipTitle = "Zenvotia Client VPN";
-							notify.BalloonTipText = "Connection successfully to " + selected.ToString();
+							notify.BalloonTipText = "Connection successfully to " + selected;
 							notify.Text = "";
 							notify.ShowBalloonTip(5000);
 
@@ -459,7 +459,7 @@ namespace GUI
 			Ping png = new Ping();
 			PingReply pr = null;
 
-			pr = png.Send(g_gw.ToString());
+			pr = png.Send(g_gw);
 			png.Dispose();
 			if (pr.Status == IPStatus.Success)
 			{
@@ -468,7 +468,7 @@ namespace GUI
 			else
 			{
 				g_status = 0;
-				MessageBox.Show("Error: " + g_item.ToString() + " connection failed and gateway can't reachable.", "Zenvotia VPN Client", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+				MessageBox.Show("Error: " + g_item + " connection failed and gateway can't reachable.", "Zenvotia VPN Client", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				init_conn_stop();
 			}
 		}
@@ -507,8 +507,8 @@ namespace GUI
 		// pptp connection
 		private void init_conn_pptp_start()
 		{
-			string username = txt_username.Text.ToString();
-			string password = txt_password.Text.ToString();
+			string username = txt_username.Text;
+			string password = txt_password.Text;
 			string fp = os_path(@"c:\program files\zenvotia\vpn\etc\zenvotia.conf");
 
 			Process proc = new Process();
@@ -567,8 +567,8 @@ namespace GUI
 
 			// write auth file
 			StreamWriter auth = new StreamWriter(fa);
-			auth.WriteLine(txt_username.Text.ToString());
-			auth.WriteLine(txt_password.Text.ToString());
+			auth.WriteLine(txt_username.Text);
+			auth.WriteLine(txt_password.Text);
 			auth.Close();
 
 			// connect
@@ -587,13 +587,13 @@ namespace GUI
 			string line;
 			while ((line = reader.ReadLine()) != null)
 			{
-				if (line.ToString().Contains("AUTH_FAILED") == true)
+				if (line.Contains("AUTH_FAILED") == true)
 				{
 					g_status = 0;
 					MessageBox.Show("An error has occured while connecting to Firewall !", "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					break;
 				}
-				else if (line.ToString().Contains("Initialization Sequence Completed") == true)
+				else if (line.Contains("Initialization Sequence Completed") == true)
 				{
 					g_status = 1;
 					break;
@@ -667,7 +667,7 @@ namespace GUI
 		{
 			pnl_menu.Visible = false;
 			string selected = cbox_list.SelectedItem.ToString();
-			string file_name = os_path(config + "\\" + selected.ToString() + ".conf");
+			string file_name = os_path(config + "\\" + selected + ".conf");
 
 			if (System.IO.File.Exists(file_name) == true)
 				System.IO.File.Delete(file_name);
