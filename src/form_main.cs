@@ -111,18 +111,9 @@ namespace GUI
 
 			string[] filePaths = Directory.GetFiles(config);
 
-			string[] fn;
-			string f;
-			int i = 0;
-
 			foreach (string filePath in filePaths)
 			{
-				fn = filePath.Split(Path.DirectorySeparatorChar);
-				i = fn.Length;
-				f = fn[(i - 1)];
-				f = Path.GetFileNameWithoutExtension(f);
-
-				cbox_list.Items.Add(f);
+				cbox_list.Items.Add(Path.GetFileNameWithoutExtension(filePath));
 			}
 
 			txt_username.Text = "";
@@ -331,15 +322,11 @@ namespace GUI
 						{
 							if (line.Contains("# gateway") == true)
 							{
-								line = line.Split('=')[1];
-								line = line.Trim();
-								g_gw = line;
+								g_gw = line.Split('=')[1].Trim();
 							}
 							else if (line.Contains("# ipaddr") == true)
 							{
-								line = line.Split('=')[1];
-								line = line.Trim();
-								g_ip = line;
+								g_ip = line.Split('=')[1].Trim();
 							}
 						}
 						rfs.Close();
@@ -431,10 +418,7 @@ namespace GUI
 		// stop connection
 		private void init_conn_stop()
 		{
-
-			string selected = g_type;
-
-			switch (selected)
+			switch (g_type)
 			{
 				case "qstp": init_conn_qstp_stop(); break;
 				case "pptp": init_conn_pptp_stop(); break;
@@ -457,9 +441,7 @@ namespace GUI
 		private void init_check_gw()
 		{
 			Ping png = new Ping();
-			PingReply pr = null;
-
-			pr = png.Send(g_gw);
+			PingReply pr = png.Send(g_gw);
 			png.Dispose();
 			if (pr.Status == IPStatus.Success)
 			{
@@ -522,8 +504,7 @@ namespace GUI
 			Application.DoEvents();
 
 			proc.WaitForExit();
-			int _exit = proc.ExitCode;
-			if (_exit == 0)
+			if (proc.ExitCode == 0)
 			{
 				g_status = 1;
 			}
