@@ -387,14 +387,14 @@ namespace GUI
 							txt_username.Enabled = false;
 							txt_password.Enabled = false;
 
-							Icon _i = notify.Icon;
+							Icon icon = notify.Icon;
 							notify.Icon = System.Drawing.SystemIcons.Information;
 							notify.BalloonTipTitle = "Zenvotia Client VPN";
 							notify.BalloonTipText = "Connection successfully to " + selected;
 							notify.Text = "";
 							notify.ShowBalloonTip(5000);
 
-							notify.Icon = _i;
+							notify.Icon = icon;
 						}
 						else
 						{
@@ -541,10 +541,10 @@ namespace GUI
 			string fc = os_path(@"C:\program files\zenvotia\vpn\etc\zenvotia.conf");
 
 			string bin_file = os_path(@"c:\program files\zenvotia\vpn\sbin\ssl.exe");
-			string avail = "";
-			avail += "--config \"" + fc + "\" ";
-			avail += "--ca \"" + fca + "\" ";
-			avail += "--auth-user-pass \"" + fa + "\"";
+			string arguments = "";
+			arguments += "--config \"" + fc + "\" ";
+			arguments += "--ca \"" + fca + "\" ";
+			arguments += "--auth-user-pass \"" + fa + "\"";
 
 			// write auth file
 			StreamWriter auth = new StreamWriter(fa);
@@ -556,7 +556,7 @@ namespace GUI
 			Process proc = new Process();
 			proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 			proc.StartInfo.FileName = bin_file;
-			proc.StartInfo.Arguments = avail;
+			proc.StartInfo.Arguments = arguments;
 			proc.StartInfo.RedirectStandardOutput = true;
 			proc.StartInfo.UseShellExecute = false;
 			proc.StartInfo.CreateNoWindow = true;
