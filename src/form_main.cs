@@ -57,7 +57,7 @@ namespace GUI
 			System.Text.StringBuilder s = new System.Text.StringBuilder();
 			foreach (byte b in bs)
 			{
-				s.Append(b.ToString("x2").ToLower());
+				s.Append(b.ToString("x2"));
 			}
 			return s.ToString();
 		}
