@@ -215,7 +215,7 @@ namespace GUI
 				// read config for selected connection
 				g_item = cbox_list.SelectedItem.ToString();
 				string selected = g_item;
-				string file_name = os_path(@"C:\program files\zenvotia\vpn\config\" + selected + ".conf");
+				string file_name = config + selected + ".conf";
 
 				if (File.Exists(file_name) == false)
 				{
