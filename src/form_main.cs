@@ -137,13 +137,13 @@ namespace GUI
 				StreamReader fr = File.OpenText(file_name);
 				while ((line = fr.ReadLine()) != null)
 				{
-					if (line.Contains("username") == true)
+					if (line.StartsWith("username=") == true)
 					{
 						str = line.Split('=');
 						username = str[1];
 					}
 
-					if (line.Contains("prompt") == true)
+					if (line.StartsWith("prompt=") == true)
 					{
 						str = line.Split('=');
 						prompt = Int32.Parse(str[1]);

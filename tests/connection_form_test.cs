@@ -42,12 +42,12 @@ namespace GUI.Tests
 			Assert.Equal("127.0.0.1", field<TextBox>(conn, "txt_remote").Text);
 			Assert.True(field<CheckBox>(conn, "chk_prompt").Checked);
 
-			field<TextBox>(conn, "txt_username").Text = "dave";
+			field<TextBox>(conn, "txt_username").Text = "prompt_dave";
 			click(conn, "btn_save");
 
 			field<ComboBox>(main, "cbox_list").SelectedItem = "Lab";
-			Assert.Equal("dave", field<TextBox>(main, "txt_username").Text);
-			Assert.Equal(new[] { "type=2", "remote=127.0.0.1", "username=dave", "prompt=1" }, File.ReadAllLines(Path.Combine(config, "Lab.conf")));
+			Assert.Equal("prompt_dave", field<TextBox>(main, "txt_username").Text);
+			Assert.Equal(new[] { "type=2", "remote=127.0.0.1", "username=prompt_dave", "prompt=1" }, File.ReadAllLines(Path.Combine(config, "Lab.conf")));
 		}
 
 		[Fact]
